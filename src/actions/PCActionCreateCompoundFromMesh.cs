@@ -126,8 +126,7 @@ namespace ProceduralContentActions
         /// Don't assume that the file actually exists.</returns>
         public static string GetUserCompoundFilename(string compoundName)
         {
-            return Wrapper.GetUserCompoundsDirectory() + @"\"
-                + compoundName + Wrapper.GetCompoundFileExt();
+            return Path.Combine(Wrapper.GetUserCompoundsDirectory(), compoundName + Wrapper.GetCompoundFileExt());
         }
 
         /// <summary>
