@@ -47,12 +47,12 @@ namespace ProceduralContentActions
 
         public static void Show()
         {
-            ShowGraphEditor(TheGraphicEditor.Instance);
+            ShowGraphEditor(TheGraphEditor.Instance);
         }
 
         public static void Hide()
         {
-            HideGraphEditor(TheGraphicEditor.Instance);
+            HideGraphEditor(TheGraphEditor.Instance);
         }
 
         public static void LoadGraph(string fileName)
@@ -63,11 +63,11 @@ namespace ProceduralContentActions
 
         public static bool IsVisible()
         {
-            if (!TheGraphicEditor.HasInstance())
+            if (!TheGraphEditor.HasInstance())
             {
                 return false;
             }
-            return IsGraphEditorVisible(TheGraphicEditor.Instance) != 0;
+            return IsGraphEditorVisible(TheGraphEditor.Instance) != 0;
         }
 
         public static void ToggleGraphVisibilityState()
@@ -92,7 +92,7 @@ namespace ProceduralContentActions
             UpdateTabs(operatorName);
         }
         #endregion
-        private class TheGraphicEditor
+        private class TheGraphEditor
         {
             #region Properties
 
@@ -119,7 +119,7 @@ namespace ProceduralContentActions
             #endregion
             #region Private Constructors and Destructors
 
-            private TheGraphicEditor()
+            private TheGraphEditor()
             {
             }
 
