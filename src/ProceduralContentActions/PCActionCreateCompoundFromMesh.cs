@@ -173,7 +173,7 @@ namespace ProceduralContentActions
                     return "";
                 }
                 encodeUVs = encodeUVs && mesh.HasTVFaces();
-                ret = GetJSONMeshString(tobj.GetMesh(), encodeUVs);
+                ret = GetJSONMeshString(mesh, encodeUVs);
             }
             finally
             {
@@ -312,7 +312,7 @@ namespace ProceduralContentActions
                     }
                 }
             }
-            catch(Exception e)
+            catch(Exception)
             {
                 // Ignore the error, and if possible attempt to replace the operator anyway.
             }
@@ -395,7 +395,6 @@ namespace ProceduralContentActions
             string graphVersionText = graphVersionGuid.ToString("D");
 
             string UVNodes;
-            string UVsText;
             string UVConnections;
             string outputConnection;
 
